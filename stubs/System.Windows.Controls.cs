@@ -70,7 +70,6 @@ namespace System.Windows.Controls.Primitives
     public class Popup : FrameworkElement
     {
         internal static readonly List<Popup> Open = new List<Popup>();
-        private bool isOpen;
 
         public FrameworkElement Child { get; set; }
         public double HorizontalOffset { get; set; }
@@ -78,10 +77,9 @@ namespace System.Windows.Controls.Primitives
 
         public bool IsOpen
         {
-            get { return isOpen; }
+            get { return Open.Contains(this); }
             set
             {
-                isOpen = value;
                 Open.Remove(this);
                 if (value)
                 {

@@ -129,12 +129,11 @@ namespace System.Windows
 
     public struct FontWeight
     {
-        internal int Weight;
     }
 
     public static class FontWeights
     {
-        public static FontWeight ExtraBold { get { return new FontWeight { Weight = 800 }; } }
+        public static FontWeight ExtraBold { get { return new FontWeight(); } }
     }
 
     public class Style
