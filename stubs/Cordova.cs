@@ -24,7 +24,7 @@ namespace WP7CordovaClassLib.Cordova
     /// </summary>
     public class PluginResult : EventArgs
     {
-        public enum Status { NO_RESULT, OK }
+        public enum Status { NO_RESULT, OK, ERROR }
 
         public Status Result { get; }
         public string Message { get; }

@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Threading;
 using Microsoft.Phone.Shell;
 
 namespace Microsoft.Phone.Controls
@@ -40,11 +41,27 @@ namespace Microsoft.Phone.Shell
         double Opacity { get; set; }
     }
 
+    /// <summary>
+    /// A UI object: its settings change only on the UI thread, through the dispatcher.
+    /// </summary>
     public class ApplicationBar : IApplicationBar
     {
+        private bool isVisible = true;
+        private double opacity = 1;
+
         public IList Buttons { get; } = new ArrayList();
-        public bool IsVisible { get; set; } = true;
-        public double Opacity { get; set; } = 1;
+
+        public bool IsVisible
+        {
+            get { return isVisible; }
+            set { Dispatcher.VerifyAccess(); isVisible = value; }
+        }
+
+        public double Opacity
+        {
+            get { return opacity; }
+            set { Dispatcher.VerifyAccess(); opacity = value; }
+        }
     }
 
     public class ApplicationBarIconButton

@@ -22,7 +22,7 @@ namespace System.Windows
         public SilverlightHost Host { get; } = new SilverlightHost();
         public Dictionary<string, object> Resources { get; } = new Dictionary<string, object>
         {
-            { "PhoneBackgroundBrush", new Brush() },
+            { "PhoneBackgroundBrush", new SolidColorBrush(new Color()) },
             { "PhoneForegroundBrush", new Brush() },
             { "TransparentBrush", new Brush() },
             { "PhoneTextTitle2Style", new Style() },
@@ -168,13 +168,37 @@ namespace System.Windows.Interop
 namespace System.Windows.Threading
 {
     /// <summary>
-    /// The UI thread's queue; here an action runs at once, on the calling thread.
+    /// The UI thread's queue; here an action runs at once, on the calling thread, which counts as
+    /// the UI thread while it runs.
     /// </summary>
     public class Dispatcher
     {
+        [ThreadStatic]
+        private static bool running;
+
         public void BeginInvoke(Action action)
         {
-            action();
+            bool outer = running;
+            running = true;
+            try
+            {
+                action();
+            }
+            finally
+            {
+                running = outer;
+            }
+        }
+
+        /// <summary>
+        /// UI objects may be changed only on the UI thread; elsewhere this throws, as the phone does.
+        /// </summary>
+        internal static void VerifyAccess()
+        {
+            if (!running)
+            {
+                throw new UnauthorizedAccessException("Invalid cross-thread access.");
+            }
         }
     }
 }
@@ -184,6 +208,23 @@ namespace System.Windows.Media
     public class Brush
     {
         public double Opacity { get; set; } = 1;
+    }
+
+    public class SolidColorBrush : Brush
+    {
+        public Color Color { get; }
+
+        public SolidColorBrush(Color color)
+        {
+            Color = color;
+        }
+    }
+
+    /// <summary>
+    /// A color; with no renderer it holds no channels.
+    /// </summary>
+    public struct Color
+    {
     }
 
     public static class VisualTreeHelper

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Media;
 using Cordova.Extension.Commands;
 using Example;
 using Xunit;
@@ -106,6 +107,9 @@ public class CommandTests
     public void DialogAnswersTheTappedButtonsIndex()
     {
         Assert.Contains("popup: \"Title\" \"Sure?\" [OK] [Cancel]", Run("WLCustomDialog showDialog [\"Sure?\",\"Title\",\"OK,Cancel\"]"));
+        // The dialog's backdrop is translucent; the theme's own brush is left as it was.
+        Assert.Equal(0.85, ((Panel)((Panel)VisualTreeHelper.GetOpenPopups().Single().Child).Children[0]).Background.Opacity);
+        Assert.Equal(1, ((Brush)Application.Current.Resources["PhoneBackgroundBrush"]).Opacity);
 
         string screen = Run("tap Cancel");
         Assert.Contains("WLCustomDialog: OK 1", screen);

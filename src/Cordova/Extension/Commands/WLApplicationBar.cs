@@ -184,6 +184,8 @@ namespace Cordova.Extension.Commands
                         button.IsEnabled = button.originalIsEnabled && enableState;
                     }
                 }
+
+                DispatchCommandResult();
             });
         }
 
@@ -196,16 +198,19 @@ namespace Cordova.Extension.Commands
 
 
         /// <summary>
-        /// Runs on the calling thread, not through the dispatcher.
+        /// Runs on the UI thread, through the dispatcher, because the bar is a UI object.
         /// </summary>
         public void setOpacity(string options)
         {
             string[] args = JsonHelper.Deserialize<string[]>(options);
 
             double opacity = Double.Parse(args[0]);
-            applicationBar.Opacity = opacity;
+            Deployment.Current.Dispatcher.BeginInvoke(() =>
+            {
+                applicationBar.Opacity = opacity;
 
-            DispatchCommandResult();
+                DispatchCommandResult();
+            });
         }
 
 

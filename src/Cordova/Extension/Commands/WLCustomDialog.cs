@@ -126,6 +126,7 @@ namespace Cordova.Extension.Commands
             // the log text.
             if (args.Length != 3) {
                 Console.Error.WriteLine("Dialog should have 3 parmas (title,msg,buttons)");
+                DispatchCommandResult(new PluginResult(PluginResult.Status.ERROR));
                 return;
             }
             
@@ -142,8 +143,8 @@ namespace Cordova.Extension.Commands
             StackPanel panelTitle = new StackPanel();
 			panelTitle.Orientation = Orientation.Vertical ;
 			
-            Brush backgroundColor = (Brush)Application.Current.Resources["PhoneBackgroundBrush"];
-            // Sets the opacity on the shared resource brush itself, not on a copy.
+            Brush backgroundColor = new SolidColorBrush(((SolidColorBrush)Application.Current.Resources["PhoneBackgroundBrush"]).Color);
+            // Sets the opacity on a copy, so the theme's shared brush keeps its own.
             backgroundColor.Opacity = 0.85;
             
 			panelTitle.Background = backgroundColor; 
