@@ -96,13 +96,13 @@ namespace Cordova.Extension.Commands
                     bigButtonsCount > 0 && 
                     reservedSpace > 0)
                 {
-                    double newSmallButtonWidth = reservedSpace / bigButtonsCount;
+                    double newBigButtonWidth = reservedSpace / bigButtonsCount;
 
                     foreach (Button child in Children)
                     {
                         if (child.DesiredSize.Width > minWidth)
                         {
-                            child.Width = newSmallButtonWidth;
+                            child.Width = newBigButtonWidth;
                         }
                     }
                 }
@@ -143,24 +143,24 @@ namespace Cordova.Extension.Commands
             StackPanel panelTitle = new StackPanel();
 			panelTitle.Orientation = Orientation.Vertical ;
 			
-            Brush backgroundColor = new SolidColorBrush(((SolidColorBrush)Application.Current.Resources["PhoneBackgroundBrush"]).Color);
+            Brush backgroundBrush = new SolidColorBrush(((SolidColorBrush)Application.Current.Resources["PhoneBackgroundBrush"]).Color);
             // Sets the opacity on a copy, so the theme's shared brush keeps its own.
-            backgroundColor.Opacity = 0.85;
+            backgroundBrush.Opacity = 0.85;
             
-			panelTitle.Background = backgroundColor; 
+			panelTitle.Background = backgroundBrush; 
 			panelTitle.Width = width; 
 			
-			panelTitle.Children.Add(addTextBlock(title, true));
+			panelTitle.Children.Add(createTextBlock(title, true));
 			
 			StackPanel panelMsg = new StackPanel();
 			ScrollViewer scrollViewer = new ScrollViewer();
 			scrollViewer.HorizontalScrollBarVisibility = ScrollBarVisibility.Disabled;
 			
-			TextBlock msgBlock = addTextBlock(msg, false);
+			TextBlock msgBlock = createTextBlock(msg, false);
 			scrollViewer.Content = msgBlock;
 			panelMsg.MaxHeight = MAX_MSG_HEIGHT;
 			panelMsg.Orientation = Orientation.Vertical;
-			panelMsg.Background = backgroundColor;
+			panelMsg.Background = backgroundBrush;
 			panelMsg.Width = width;	
 			panelMsg.Children.Add(scrollViewer);
 			
@@ -168,7 +168,7 @@ namespace Cordova.Extension.Commands
 			closePanel.HorizontalAlignment = HorizontalAlignment.Center;
 			
 			StackPanel buttonPanel = new StackPanel();
-			buttonPanel.Background = backgroundColor;
+			buttonPanel.Background = backgroundBrush;
 			buttonPanel.Children.Add(closePanel);
 			buttonPanel.Width = width;
 			
@@ -207,7 +207,7 @@ namespace Cordova.Extension.Commands
 			
     	}	
 		
-		private TextBlock addTextBlock(string text, bool isTitle) {
+		private TextBlock createTextBlock(string text, bool isTitle) {
 			TextBlock textBlock = new TextBlock();
 			textBlock.Foreground = (System.Windows.Media.Brush)Application.Current.Resources["PhoneForegroundBrush"];
 			
