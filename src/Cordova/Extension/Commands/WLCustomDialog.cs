@@ -78,8 +78,7 @@ namespace Cordova.Extension.Commands
 
                 foreach (Button child in Children)
                 {
-                    Size childDesiredSize = child.DesiredSize;
-                    if (childDesiredSize.Width > minWidth)
+                    if (child.DesiredSize.Width > minWidth)
                     {
                         bigButtonsCount++;
                     }
@@ -182,7 +181,7 @@ namespace Cordova.Extension.Commands
             }
 
 			StackPanel filler = new StackPanel();
-			filler.Background = (System.Windows.Media.Brush)Application.Current.Resources["TransparentBrush"];
+			filler.Background = (Brush)Application.Current.Resources["TransparentBrush"];
 			filler.Width = width;
 			
 	        panel.Children.Add(panelTitle);
@@ -209,7 +208,7 @@ namespace Cordova.Extension.Commands
 		
 		private TextBlock createTextBlock(string text, bool isTitle) {
 			TextBlock textBlock = new TextBlock();
-			textBlock.Foreground = (System.Windows.Media.Brush)Application.Current.Resources["PhoneForegroundBrush"];
+			textBlock.Foreground = (Brush)Application.Current.Resources["PhoneForegroundBrush"];
 			
 			if (isTitle) {
 				textBlock.Style = (Style)Application.Current.Resources["PhoneTextTitle2Style"];
