@@ -33,7 +33,7 @@ namespace Cordova.Extension.Commands
             popup = new System.Windows.Controls.Primitives.Popup();
             // Puts the bar's bottom edge at mid-screen, e.g. 800 high gives an offset of 400-43 =
             // 357.
-            popup.VerticalOffset = height/2 - 43;      // 43 is the proggress bar's height and the height/2 will put it in the middle
+            popup.VerticalOffset = height/2 - pb.Height;      // height/2 will put it in the middle
             popup.HorizontalOffset = 25;
             popup.Width = width;
             popup.Child = pb; 
